@@ -69,7 +69,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 	}
 	
 	
-	public void PlaySound(string _name, SOUND_TYPE _soundType) {
+	public void PlaySound(string _name, SOUND_TYPE _soundType = SOUND_TYPE.NORMAL) {
 		PlaySound(_name, _soundType, 0.5f);
 	}
 	

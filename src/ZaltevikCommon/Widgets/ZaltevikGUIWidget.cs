@@ -263,7 +263,7 @@ public abstract class ZaltevikGUIWidget
 
     public IEnumerator MoveBackInside(
         float duration,
-        Interpolator.OnFinished cbOnFinished, float timeToWait, INTERPOLATOR interpolator)
+        Interpolator.OnFinished cbOnFinished = null, float timeToWait = 0, INTERPOLATOR interpolator = INTERPOLATOR.LINEAR)
     {
         setVisible(true);
         Vector2 start = new Vector2(initialRect.x, initialRect.y);

@@ -145,7 +145,7 @@ public static class ZaltevikGUIUtil
         return rect;
     }
 
-    public static Rect[] RectQuadrillageInRect(Rect box, int row, int column, float paddingValue)
+    public static Rect[] RectQuadrillageInRect(Rect box, int row, int column, float paddingValue = 0)
     {
         if(row == 0)
         {
