@@ -1,0 +1,100 @@
+// Test helper: starts the game afresh through the host's scenes, as the start does, and reads what
+// the player would see. Tests run one at a time: the engine and the game keep global state.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+	private static List<KeyValuePair<FieldInfo, object>> statics = new List<KeyValuePair<FieldInfo, object>>();
+
+	// The game's static fields as a fresh start has them, read before any test runs.
+	[ModuleInitializer]
+	internal static void ReadStatics()
+	{
+		Player.output = line => { };
+		foreach (Type type in typeof(ZaltevikGameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+		{
+			RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					statics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+				}
+			}
+		}
+	}
+
+	/// A new start of the player and the game, on the given scene.
+	public static void Start(string scene = "MainMenu", string prefs = null, int width = 1280, int height = 800)
+	{
+		foreach (KeyValuePair<FieldInfo, object> field in statics)
+		{
+			field.Key.SetValue(null, field.Value);
+		}
+		Player.Reset();
+		Player.output = line => { };
+		Player.SetScreenSize(width, height);
+		Player.SetPrefsFile(prefs);
+		Scenes.Register();
+		Player.LoadScene(scene);
+	}
+
+	/// A level started as the level screen starts it: world and level chosen, then its scene.
+	public static void Level(int world, int level, string prefs = null)
+	{
+		Start("MainMenu", prefs);
+		ZaltevikGameManager.CURRENT_WORLD = world;
+		ZaltevikGameManager.CURRENT_LEVEL = level;
+		Player.LoadScene("World" + world + "Level" + level);
+	}
+
+	public static void Wait(float seconds) { Player.RunSeconds(seconds); }
+
+	/// A tap, then the time an image button needs before it takes another one.
+	public static void Tap(float x, float y)
+	{
+		Player.Tap(x, y);
+		Player.RunSeconds(0.15f);
+	}
+
+	/// Draws of the last frame with that texture name (or quoted text), seen (alpha above 0).
+	public static List<Player.Draw> Drawn(string name)
+	{
+		return Player.Draws().Where(d => d.name == name && d.alpha > 0f).ToList();
+	}
+
+	public static bool Shows(string name) { return Drawn(name).Count > 0; }
+
+	public static bool Logged(string text) { return Player.log.Any(l => l.Contains(text)); }
+
+	public static int CountLogged(string text) { return Player.log.Count(l => l.Contains(text)); }
+
+	/// The sound line of a playing sound whose object name contains the given name, or null.
+	public static string Playing(string sound) { return Player.Sounds().FirstOrDefault(s => s.Contains(sound)); }
+
+	public static GameManager Manager { get { return (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager)); } }
+
+	/// In a level: waits until the shuttle is on the planet it is heading for, then taps the play area.
+	public static void TapOnPlanet()
+	{
+		GameManager game = Manager;
+		TimeMode time = game.GetComponent<TimeMode>();
+		for (int i = 0; i < 1200; i++)
+		{
+			int target = time.enabled ? time.mCurrentBase : game.GetComponent<ComboMode>().mCurrentBase;
+			if (Vector2.Distance(game.mBall.transform.position, game.mBases[target].transform.position) < game.mRadius[target] * 0.8f)
+			{
+				break;
+			}
+			Player.RunFrames(1);
+		}
+		Player.Tap(640, 400);
+	}
+}
