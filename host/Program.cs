@@ -34,10 +34,13 @@ public static class Program
 		Player.SetScreenSize(width, height);
 		Player.SetPrefsFile(prefs);
 		Scenes.Register();
-		// a level started directly is played as if the level screen had chosen it
+		// a level started directly is played as if the level screen had chosen it: the game always
+		// starts on its main menu (its managers stay for the levels), which then shows for 2.5 s
 		Match level = Regex.Match(scene, "^World(\\d+)Level(\\d+)$", RegexOptions.IgnoreCase);
 		if (level.Success)
 		{
+			Player.LoadScene("MainMenu");
+			Player.RunSeconds(2.5f);
 			ZaltevikGameManager.CURRENT_WORLD = int.Parse(level.Groups[1].Value);
 			ZaltevikGameManager.CURRENT_LEVEL = int.Parse(level.Groups[2].Value);
 		}

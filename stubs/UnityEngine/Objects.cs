@@ -190,12 +190,12 @@ namespace UnityEngine
 			get { return mParent; }
 			set
 			{
-				if (mParent != null)
+				if (!ReferenceEquals(mParent, null))
 				{
-					mParent.children.Remove(this);
+					mParent.children.RemoveAll(t => ReferenceEquals(t, this));
 				}
 				mParent = value;
-				if (value != null)
+				if (!ReferenceEquals(value, null))
 				{
 					value.children.Add(this);
 				}

@@ -50,6 +50,7 @@ public static class Game
 	public static void Level(int world, int level, string prefs = null)
 	{
 		Start("MainMenu", prefs);
+		Player.RunSeconds(2.5f);
 		ZaltevikGameManager.CURRENT_WORLD = world;
 		ZaltevikGameManager.CURRENT_LEVEL = level;
 		Player.LoadScene("World" + world + "Level" + level);
