@@ -25,13 +25,12 @@ namespace UnityEngine
 		public static int height = 800;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
-	public enum KeyCode { None, Escape, Menu }
+	public enum KeyCode { None, Escape }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -47,7 +46,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return key == keyUp; }
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { IPhonePlayer, Android }
 
 	public static class Application
 	{
@@ -203,7 +202,7 @@ namespace UnityEngine
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleAndCrop }
 
 	public class GUIStyleState
 	{
