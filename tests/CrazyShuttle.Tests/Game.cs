@@ -2,6 +2,7 @@
 // the player would see. Tests run one at a time: the engine and the game keep global state.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -97,5 +98,32 @@ public static class Game
 			Player.RunFrames(1);
 		}
 		Player.Tap(640, 400);
+	}
+
+	/// In a level just started: taps on each planet until the level is won (5 laps, or the full combo).
+	public static void PlayToWin()
+	{
+		Wait(3f);
+		int planets = Manager.mBases.Length;
+		for (int i = 0; i < (Manager.GetComponent<TimeMode>().enabled ? 5 * planets + 1 : 2 * planets); i++)
+		{
+			TapOnPlanet();
+		}
+		Wait(4f);
+	}
+
+	/// A saved-progress file holding the given int entries (JSON members), for Start's prefs.
+	public static string PrefsFile(string ints)
+	{
+		string path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(path, "{\"ints\":{" + ints + "},\"strings\":{}}");
+		return path;
+	}
+
+	/// Distinct draws of that texture inside the cell of level n on the level screen (which draws its panel twice).
+	public static int InLevelCell(string name, int n)
+	{
+		Rect cell = new Rect(128 + 204.8f * ((n - 1) % 5), 120 + 179.2f * ((n - 1) / 5), 179, 179);
+		return Drawn(name).Where(d => cell.Contains(new Vector2(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2))).Select(d => d.rect.ToString()).Distinct().Count();
 	}
 }

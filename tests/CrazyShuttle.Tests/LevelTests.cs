@@ -59,10 +59,7 @@ public class LevelTests
 	private static void WinLevel(int world, int level)
 	{
 		Game.Level(world, level);
-		Game.Wait(3f);
-		int planets = Game.Manager.mBases.Length;
-		TapsOnPlanets(world == 1 ? 5 * planets + 1 : 2 * planets);
-		Game.Wait(3f);
+		Game.PlayToWin();
 		Assert.Contains(ZaltevikGameManager.gameState, new[] { ZaltevikGameManager.GAME_STATE.WON, ZaltevikGameManager.GAME_STATE.WON_WORLD });
 	}
 

@@ -7,13 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-	private static string PrefsFile(string ints)
-	{
-		string path = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(path, "{\"ints\":{" + ints + "},\"strings\":{}}");
-		return path;
-	}
-
 	private static void StartOnMenu(string prefs = null)
 	{
 		Game.Start("MainMenu", prefs);
@@ -29,13 +22,6 @@ public class MenuTests
 	private static bool Fader()
 	{
 		return Player.Draws().Any(d => d.kind == "texture" && d.name != "menu_background" && d.rect.width == 1280 && d.rect.height == 800 && d.alpha > 0.9f);
-	}
-
-	/// Distinct draws of that texture inside the cell of level n on the level screen.
-	private static int InLevelCell(string name, int n)
-	{
-		Rect cell = new Rect(128 + 204.8f * ((n - 1) % 5), 120 + 179.2f * ((n - 1) / 5), 179, 179);
-		return Game.Drawn(name).Where(d => cell.Contains(new Vector2(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2))).Select(d => d.rect.ToString()).Distinct().Count();
 	}
 
 	private static HashSet<string> NamesOverFrames(string prefix, int frames)
@@ -69,7 +55,7 @@ public class MenuTests
 	[Fact]
 	public void SoundAndMusicSwitchesMuteSwitchArtAndAreRemembered()
 	{
-		string prefs = PrefsFile("");
+		string prefs = Game.PrefsFile("");
 		try
 		{
 			StartOnMenu(prefs);
@@ -109,7 +95,7 @@ public class MenuTests
 	[Fact]
 	public void WorldScreenShowsModesAndTotalAndGoesBackByButtonOrEscape()
 	{
-		string prefs = PrefsFile("\"GAME_NB_STAR\":7");
+		string prefs = Game.PrefsFile("\"GAME_NB_STAR\":7");
 		try
 		{
 			StartOnMenu(prefs);
@@ -139,7 +125,7 @@ public class MenuTests
 	[Fact]
 	public void LevelScreenShowsLocksStarsCountAndModeTitleFromSavedProgress()
 	{
-		string prefs = PrefsFile("\"WORLD1MAX_LEVEL\":2,\"WORLD1LEVEL1_NB_STAR\":3,\"WORLD1LEVEL2_NB_STAR\":1,\"WORLD1_NB_STAR\":4");
+		string prefs = Game.PrefsFile("\"WORLD1MAX_LEVEL\":2,\"WORLD1LEVEL1_NB_STAR\":3,\"WORLD1LEVEL2_NB_STAR\":1,\"WORLD1_NB_STAR\":4");
 		try
 		{
 			StartOnMenu(prefs);
@@ -147,11 +133,11 @@ public class MenuTests
 			TapAndSettle(400, 300);
 			for (int n = 1; n <= 15; n++)
 			{
-				Assert.Equal(n <= 3 ? 1 : 0, InLevelCell("btn_level", n));
-				Assert.Equal(n <= 3 ? 0 : 1, InLevelCell("btn_level_disabled", n));
+				Assert.Equal(n <= 3 ? 1 : 0, Game.InLevelCell("btn_level", n));
+				Assert.Equal(n <= 3 ? 0 : 1, Game.InLevelCell("btn_level_disabled", n));
 			}
-			Assert.Equal(new[] { 3, 1, 0, 0 }, new[] { 1, 2, 3, 4 }.Select(n => InLevelCell("img_level_star", n)));
-			Assert.Equal(new[] { 0, 2, 3, 0 }, new[] { 1, 2, 3, 4 }.Select(n => InLevelCell("img_level_star_disabled", n)));
+			Assert.Equal(new[] { 3, 1, 0, 0 }, new[] { 1, 2, 3, 4 }.Select(n => Game.InLevelCell("img_level_star", n)));
+			Assert.Equal(new[] { 0, 2, 3, 0 }, new[] { 1, 2, 3, 4 }.Select(n => Game.InLevelCell("img_level_star_disabled", n)));
 			Assert.True(Game.Shows("\"4/60\""));
 			Assert.True(Game.Shows("img_mode_time"));
 
@@ -160,8 +146,8 @@ public class MenuTests
 			Assert.True(Game.Shows("img_mode_combo"));
 			Assert.False(Game.Shows("img_mode_time"));
 			Assert.True(Game.Shows("\"0/60\""));
-			Assert.Equal(1, InLevelCell("btn_level", 1));
-			Assert.Equal(1, InLevelCell("btn_level_disabled", 2));
+			Assert.Equal(1, Game.InLevelCell("btn_level", 1));
+			Assert.Equal(1, Game.InLevelCell("btn_level_disabled", 2));
 		}
 		finally
 		{
@@ -172,7 +158,7 @@ public class MenuTests
 	[Fact]
 	public void LevelOneOpensHelpPopupWhoseOkStartsItAndAnotherLevelStartsDirectly()
 	{
-		string prefs = PrefsFile("\"WORLD1MAX_LEVEL\":2");
+		string prefs = Game.PrefsFile("\"WORLD1MAX_LEVEL\":2");
 		try
 		{
 			StartOnMenu(prefs);
@@ -213,7 +199,7 @@ public class MenuTests
 	[Fact]
 	public void MoreGamesPromoAndUnpaidNoMoreAdsOffer()
 	{
-		string prefs = PrefsFile("");
+		string prefs = Game.PrefsFile("");
 		try
 		{
 			StartOnMenu(prefs);

@@ -15,16 +15,6 @@ public class PauseAndProgressTests
 		return GameObject.Find("Audio: " + name).GetComponent<AudioSource>();
 	}
 
-	private static void Win()
-	{
-		Game.Wait(2.5f);
-		for (int i = 0; i < 16; i++)
-		{
-			Game.TapOnPlanet();
-		}
-		Game.Wait(4f);
-	}
-
 	private static void Lose()
 	{
 		Game.Wait(2.5f);
@@ -171,7 +161,7 @@ public class PauseAndProgressTests
 	public void WinPopupSharesOnFacebookAndLosePopupOnTwitter()
 	{
 		Game.Level(1, 1);
-		Win();
+		Game.PlayToWin();
 		Game.Tap(342, 525);
 		Assert.True(Game.Logged("android: shareOnFacebook(\"facebook_image\", \"http://s.example/craf\", \"CrazyShuttle is a speed game where you need to be fast, very fast!\", \"Yes! I've won at World 1 Level 1 playing CrazyShuttle\")"));
 
@@ -191,7 +181,7 @@ public class PauseAndProgressTests
 		Assert.True(Game.Logged("android: postShowBanner()"));
 		Assert.True(Game.Logged("android: trackEvent(\"CrazyShuttle\", \"Ldevice-1Start\", \"L1StartW1\", 0)"));
 		Assert.False(Game.Logged("postCreateBanner"));
-		Win();
+		Game.PlayToWin();
 		Assert.Equal(1, Game.CountLogged("android: postCreateBanner(1, 49)"));
 		Assert.Equal(2, Game.CountLogged("android: postShowBanner()"));
 		Assert.True(Game.Logged("android: trackEvent(\"CrazyShuttle\", \"L3Star\", \"L1StarW1\", 0)"));

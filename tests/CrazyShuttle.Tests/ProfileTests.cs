@@ -14,7 +14,7 @@ public class ProfileTests
 		{
 			With("UNITY_WWW_HOST", server.Url, () =>
 			{
-				Game.Start("MainMenu", Prefs("\"WORLD1LEVEL1_NB_STAR\":1,\"WORLD1_NB_STAR\":1,\"GAME_NB_STAR\":1,\"WORLD1MAX_LEVEL\":1"));
+				Game.Start("MainMenu", Game.PrefsFile("\"WORLD1LEVEL1_NB_STAR\":1,\"WORLD1_NB_STAR\":1,\"GAME_NB_STAR\":1,\"WORLD1MAX_LEVEL\":1"));
 				Game.Wait(2.5f);
 				Game.Tap(300, 350);
 				Game.Wait(2f);
@@ -32,7 +32,7 @@ public class ProfileTests
 				Assert.True(Game.Shows("\"Synchronized\""));
 				Assert.Equal(new[] { 3, 2, 1, 0 }, new[] { 1, 2, 3, 4 }.Select(l => PlayerPrefs.GetInt("WORLD1LEVEL" + l + "_NB_STAR")));
 				Assert.Equal(new[] { 6, 6, 3 }, new[] { "WORLD1_NB_STAR", "GAME_NB_STAR", "WORLD1MAX_LEVEL" }.Select(k => PlayerPrefs.GetInt(k)));
-				Assert.Equal(new[] { 3, 2, 1, 0 }, new[] { 1, 2, 3, 4 }.Select(StarsOf));
+				Assert.Equal(new[] { 3, 2, 1, 0 }, new[] { 1, 2, 3, 4 }.Select(n => Game.InLevelCell("img_level_star", n)));
 				Assert.True(Game.Shows("\"6/60\""));
 				Game.Tap(350, 750);
 				Game.Wait(2f);
@@ -48,7 +48,7 @@ public class ProfileTests
 		{
 			With("UNITY_WWW_HOST", server.Url, () =>
 			{
-				Game.Start("MainMenu", Prefs("\"WORLD1LEVEL1_NB_STAR\":3,\"WORLD1LEVEL2_NB_STAR\":3,\"WORLD1_NB_STAR\":6,\"GAME_NB_STAR\":6,\"WORLD1MAX_LEVEL\":2"));
+				Game.Start("MainMenu", Game.PrefsFile("\"WORLD1LEVEL1_NB_STAR\":3,\"WORLD1LEVEL2_NB_STAR\":3,\"WORLD1_NB_STAR\":6,\"GAME_NB_STAR\":6,\"WORLD1MAX_LEVEL\":2"));
 				Game.Wait(2.5f);
 				OpenLevelScreenAfterAccount();
 				Game.Wait(2f);
@@ -136,21 +136,6 @@ public class ProfileTests
 		Game.Tap(300, 350);
 		Game.Wait(2f);
 		Game.Tap(400, 300);
-	}
-
-	// Level n's button centre on the level screen, stars within its 179 px square.
-	private static int StarsOf(int level)
-	{
-		float x = 218 + 204.8f * ((level - 1) % 5), y = 210 + 179.2f * ((level - 1) / 5);
-		return Game.Drawn("img_level_star").Where(d => Math.Abs(d.rect.x + d.rect.width / 2 - x) < 90 && Math.Abs(d.rect.y + d.rect.height / 2 - y) < 90)
-			.Select(d => d.rect.x + "," + d.rect.y).Distinct().Count();
-	}
-
-	private static string Prefs(string ints)
-	{
-		string path = Path.Combine(Path.GetTempPath(), "profile-tests-prefs.json");
-		File.WriteAllText(path, "{\"ints\":{" + ints + "},\"strings\":{}}");
-		return path;
 	}
 
 	private static void With(string variable, string value, Action body)
