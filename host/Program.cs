@@ -35,16 +35,18 @@ public static class Program
 		Player.SetPrefsFile(prefs);
 		Scenes.Register();
 		// a level started directly is played as if the level screen had chosen it: the game always
-		// starts on its main menu (its managers stay for the levels), which then shows for 2.5 s
+		// starts on its main menu (its managers stay for the levels), which shows for 2.5 s, then
+		// the UI manager ends the menu's music and fades to the level
 		Match level = Regex.Match(scene, "^World(\\d+)Level(\\d+)$", RegexOptions.IgnoreCase);
+		Player.LoadScene(level.Success ? "MainMenu" : scene);
 		if (level.Success)
 		{
-			Player.LoadScene("MainMenu");
 			Player.RunSeconds(2.5f);
 			ZaltevikGameManager.CURRENT_WORLD = int.Parse(level.Groups[1].Value);
 			ZaltevikGameManager.CURRENT_LEVEL = int.Parse(level.Groups[2].Value);
+			ZaltevikUIManager.instance.startLoadLevel(scene);
+			Player.RunSeconds(1f);
 		}
-		Player.LoadScene(scene);
 
 		string line;
 		while ((line = Console.ReadLine()) != null)

@@ -54,7 +54,8 @@ public static class Game
 		Player.RunSeconds(2.5f);
 		ZaltevikGameManager.CURRENT_WORLD = world;
 		ZaltevikGameManager.CURRENT_LEVEL = level;
-		Player.LoadScene("World" + world + "Level" + level);
+		ZaltevikUIManager.instance.startLoadLevel("World" + world + "Level" + level);
+		Player.RunSeconds(1f);
 	}
 
 	public static void Wait(float seconds) { Player.RunSeconds(seconds); }

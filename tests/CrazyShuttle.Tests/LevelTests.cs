@@ -148,6 +148,7 @@ public class LevelTests
 		Assert.False(Game.Shows("img_sprite_congratulation"));
 		Assert.Contains("popup_fail", heard);
 		Assert.DoesNotContain("popup_win", heard);
+		Assert.DoesNotContain("intro_loop", heard);
 		Assert.Equal(0, PlayerPrefs.GetInt("WORLD1MAX_LEVEL"));
 	}
 
