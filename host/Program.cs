@@ -2,7 +2,6 @@
 // touches and keys read from standard input, one command a line.
 //   dotnet run --project host -- [--size WxH] [--prefs FILE] [SCENE]
 using System;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Program
@@ -34,19 +33,7 @@ public static class Program
 		Player.SetScreenSize(width, height);
 		Player.SetPrefsFile(prefs);
 		Scenes.Register();
-		// a level started directly is played as if the level screen had chosen it: the game always
-		// starts on its main menu (its managers stay for the levels), which shows for 2.5 s, then
-		// the UI manager ends the menu's music and fades to the level
-		Match level = Regex.Match(scene, "^World(\\d+)Level(\\d+)$", RegexOptions.IgnoreCase);
-		Player.LoadScene(level.Success ? "MainMenu" : scene);
-		if (level.Success)
-		{
-			Player.RunSeconds(2.5f);
-			ZaltevikGameManager.CURRENT_WORLD = int.Parse(level.Groups[1].Value);
-			ZaltevikGameManager.CURRENT_LEVEL = int.Parse(level.Groups[2].Value);
-			ZaltevikUIManager.instance.startLoadLevel(scene);
-			Player.RunSeconds(1f);
-		}
+		Scenes.Load(scene);
 
 		string line;
 		while ((line = Console.ReadLine()) != null)

@@ -1,6 +1,7 @@
 // The scenes of the game, built as Unity's scene files would build them: objects, their components
 // in the order given, and the fields set in the inspector. No scene file is written.
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Scenes
@@ -8,6 +9,23 @@ public static class Scenes
 	public static readonly string[] SoundNames = {
 		"intro_loop", "ambiance_loop", "bt_up", "bt_back", "select_level", "take_off", "touch_fail",
 		"perfect_take_off", "popup_win", "popup_fail", "star_1", "star_2", "star_3", "game_star" };
+
+	// a level started directly is played as if the level screen had chosen it: the game always
+	// starts on its main menu (its managers stay for the levels), which shows for 2.5 s, then
+	// the UI manager ends the menu's music and fades to the level
+	public static void Load(string scene)
+	{
+		Match level = Regex.Match(scene, "^World(\\d+)Level(\\d+)$", RegexOptions.IgnoreCase);
+		Player.LoadScene(level.Success ? "MainMenu" : scene);
+		if (level.Success)
+		{
+			Player.RunSeconds(2.5f);
+			ZaltevikGameManager.CURRENT_WORLD = int.Parse(level.Groups[1].Value);
+			ZaltevikGameManager.CURRENT_LEVEL = int.Parse(level.Groups[2].Value);
+			ZaltevikUIManager.instance.startLoadLevel(scene);
+			Player.RunSeconds(1f);
+		}
+	}
 
 	public static void Register()
 	{

@@ -44,18 +44,13 @@ public static class Game
 		Player.SetScreenSize(width, height);
 		Player.SetPrefsFile(prefs);
 		Scenes.Register();
-		Player.LoadScene(scene);
+		Scenes.Load(scene);
 	}
 
-	/// A level started as the level screen starts it: world and level chosen, then its scene.
+	/// A level started as the start starts it: as if the level screen had chosen it.
 	public static void Level(int world, int level, string prefs = null)
 	{
-		Start("MainMenu", prefs);
-		Player.RunSeconds(2.5f);
-		ZaltevikGameManager.CURRENT_WORLD = world;
-		ZaltevikGameManager.CURRENT_LEVEL = level;
-		ZaltevikUIManager.instance.startLoadLevel("World" + world + "Level" + level);
-		Player.RunSeconds(1f);
+		Start("World" + world + "Level" + level, prefs);
 	}
 
 	public static void Wait(float seconds) { Player.RunSeconds(seconds); }
