@@ -97,7 +97,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 		switch(_soundType) {
 		case SOUND_TYPE.NORMAL: {
 			go.name += "_sound_normal";
-			source.mute = !soundEnabled;
+			source.mute = !soundEnabled || mute;
 			
 			Destroy(source.gameObject, clip.length);
 			break;
@@ -106,7 +106,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 			go.name += "_sound_loop";
 			source.volume = 1;
 			source.loop = true;
-			source.mute = !musicEnabled;
+			source.mute = !musicEnabled || mute;
 			
 			if(getSoundFromName(go, SOUND_TYPE.LOOP, _name) != null) {
 				Destroy(go);
@@ -118,7 +118,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 		}
 		case SOUND_TYPE.INTERRUPTABLE: {
 			go.name += "_sound_interruptable";
-			source.mute = !soundEnabled;
+			source.mute = !soundEnabled || mute;
 
 			if(getSoundFromName(go, SOUND_TYPE.INTERRUPTABLE, _name) != null)
 				Destroy (getSoundFromName(go, SOUND_TYPE.INTERRUPTABLE, _name));
@@ -192,7 +192,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 	private void UnMuteAllSounds() {
 		for(int i=0; i<gameObject.transform.GetChildCount(); i++) {
 			AudioSource source = gameObject.transform.GetChild(i).gameObject.GetComponent<AudioSource>();
-			source.mute = false;
+			source.mute = gameObject.transform.GetChild(i).name.Contains("sound_loop") ? !musicEnabled : !soundEnabled;
 		}
 	}
 	

@@ -260,6 +260,10 @@ namespace zaltevik
 			param[3].l = AndroidJNI.NewStringUTF(msg);
 			
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mShareFacebookMethodID, param);
+
+			for(int i=0; i<param.Length; i++) {
+				AndroidJNI.DeleteLocalRef(param[i].l);
+			}
 		}
 
 		public void shareOnTwitter(string msg) {
@@ -274,6 +278,7 @@ namespace zaltevik
 			param[0].l = AndroidJNI.NewStringUTF(msg);
 		
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mShareTwitterMethodID, param);
+			AndroidJNI.DeleteLocalRef(param[0].l);
 		}
 
 
@@ -305,6 +310,10 @@ namespace zaltevik
 			param[4].l = AndroidJNI.NewStringUTF(msgTwitter);
 			
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mShowPopupDisableBannerID, param);
+
+			for(int i=0; i<param.Length; i++) {
+				AndroidJNI.DeleteLocalRef(param[i].l);
+			}
 		}
 
 		public void sendEmail() {
@@ -341,6 +350,9 @@ namespace zaltevik
 			param[3].l = new IntPtr(val);
 			
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mTrackEventID, param);
+			AndroidJNI.DeleteLocalRef(param[0].l);
+			AndroidJNI.DeleteLocalRef(param[1].l);
+			AndroidJNI.DeleteLocalRef(param[2].l);
 		}
 
 		public string getDeviceUDID() {
@@ -543,6 +555,7 @@ namespace zaltevik
 			param[0].l = AndroidJNI.NewStringUTF(_applicationPackage);
 
 			AndroidJNI.CallVoidMethod(mCalnelixUnityPlayerActivityInstance, mSearchMarketForApplicationID, param);
+			AndroidJNI.DeleteLocalRef(param[0].l);
 		}
 
 		public bool isBannerRemoved()

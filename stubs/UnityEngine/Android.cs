@@ -32,7 +32,23 @@ namespace UnityEngine
 		public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig) { return Handle(Lookup(clazz) + "." + name); }
 		public static IntPtr GetStaticObjectField(IntPtr clazz, IntPtr fieldID) { return Handle(Lookup(fieldID)); }
 		public static int GetStaticIntField(IntPtr clazz, IntPtr fieldID) { return CalnelixUnityPlayerActivity.StaticInt(Lookup(fieldID)); }
-		public static IntPtr NewStringUTF(string value) { return Handle(value); }
+		// strings are local references: the phone's table holds 512 live ones and aborts the app past that
+		internal static int localRefs;
+
+		public static IntPtr NewStringUTF(string value)
+		{
+			if (++localRefs > 512)
+			{
+				throw new InvalidOperationException("JNI ERROR (app bug): local reference table overflow (max=512)");
+			}
+			return Handle(value);
+		}
+
+		public static void DeleteLocalRef(IntPtr obj)
+		{
+			localRefs--;
+			handles[obj.ToInt32()] = null;
+		}
 
 		public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { Call(methodID, args); }
 		public static string CallStringMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { return (string)Call(methodID, args); }
@@ -71,7 +87,7 @@ namespace UnityEngine
 		/// The "no more ads" purchase: unpaid, unless a test's own call says otherwise.
 		public static void SetBannerRemovedForTest(bool removed) { bannerRemoved = removed; }
 
-		internal static void Reset() { bannerRemoved = false; }
+		internal static void Reset() { bannerRemoved = false; AndroidJNI.localRefs = 0; }
 
 		internal static int StaticInt(string field)
 		{

@@ -180,6 +180,15 @@ public class LibraryTests
 		Assert.Equal("400,250 100x100", DrawnAt("btn_back"));
 		Game.Tap(290, 180);
 		Assert.Equal(1, calls);
+		// moved, it is drawn pressed (no pressed art: a little larger) where it now is
+		List<Player.Draw> pressed = null;
+		runner.gui = () => { panel.draw(); if (Input.touchCount > 0) pressed = pressed ?? Player.Draws(); };
+		panel.changePosition(100, 50);
+		Game.Tap(390, 230);
+		Assert.Equal("335,175 110x110", pressed.Single(d => d.name == "btn_play").rect.ToString());
+		Assert.Equal(2, calls);
+		panel.changePosition(0, 0);
+		runner.gui = panel.draw;
 		runner.StartCoroutine(panel.MoveOutside(ZaltevikGUIWidget.DIRECTION.RIGHT, 0.5f, () => outside = true, ZaltevikGUIWidget.INTERPOLATOR.LINEAR));
 		Game.Wait(0.25f);
 		Assert.InRange(Game.Drawn("btn_play")[0].rect.x, 700f, 860f);
@@ -188,7 +197,7 @@ public class LibraryTests
 		Assert.Empty(Player.Draws());
 		Assert.Equal(240f + 1080f, button.rect.x);
 		Game.Tap(290, 180);
-		Assert.Equal(1, calls);
+		Assert.Equal(2, calls);
 	}
 
 	[Fact]

@@ -62,6 +62,13 @@ public class MenuTests
 			Game.Tap(1171, 104);
 			Assert.Contains("muted=True", Game.Playing("intro_loop"));
 			Assert.True(Game.Shows("btn_melody_off"));
+			// the global mute holds for new sounds, and lifting it keeps the music switched off
+			ZaltevikAudioManager.instance.setMute(true);
+			ZaltevikAudioManager.instance.PlaySound("bt_back");
+			Assert.Contains("muted=True", Game.Playing("bt_back"));
+			ZaltevikAudioManager.instance.setMute(false);
+			Assert.Contains("muted=False", Game.Playing("bt_back"));
+			Assert.Contains("muted=True", Game.Playing("intro_loop"));
 			Game.Tap(1037, 104);
 			Assert.True(Game.Shows("img_icon_sound_mute"));
 			Game.Tap(122, 653);
@@ -178,6 +185,14 @@ public class MenuTests
 			Assert.False(Game.Shows("popup_help"));
 			Game.Wait(1.5f);
 			Assert.Equal("World1Level3", Player.loadedScene);
+
+			StartOnMenu(prefs);
+			TapAndSettle(300, 350);
+			TapAndSettle(820, 700);
+			Game.Tap(218, 210);
+			Game.Tap(885, 638);
+			Game.Wait(1.5f);
+			Assert.Equal("World2Level1", Player.loadedScene);
 		}
 		finally
 		{

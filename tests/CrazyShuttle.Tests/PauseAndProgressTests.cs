@@ -189,6 +189,11 @@ public class PauseAndProgressTests
 		Assert.True(Game.Shows("btn_NoMoreAds"));
 		Game.Tap(550, 690);
 		Assert.True(Game.Logged("android: postShowPopupDisableBanner(\"facebook_image\", \"http://s.example/cra\", "));
+		// a long session's events: the phone's table of Java strings must not fill up
+		for (int i = 0; i < 200; i++)
+		{
+			ZaltevikAnalyticsManager.instance.TrackEvent("CrazyShuttle", "LEndWin", "L1EndWinW1", 0);
+		}
 	}
 
 	[Fact]

@@ -182,7 +182,7 @@ public class MenuLevel : ZaltevikMenuLevel
 	{
 		ZaltevikAudioManager.instance.PlaySound("bt_up", ZaltevikAudioManager.SOUND_TYPE.NORMAL);
 		mPanelHelp.setVisible (false);
-		ZaltevikUIManager.instance.startLoadLevel ("World1Level1");
+		ZaltevikUIManager.instance.startLoadLevel ("World" + ZaltevikGameManager.CURRENT_WORLD + "Level" + ZaltevikGameManager.CURRENT_LEVEL );
 	}
 	#endregion
 

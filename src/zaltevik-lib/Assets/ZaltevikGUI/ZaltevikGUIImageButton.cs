@@ -159,6 +159,8 @@ namespace zaltevik
 			rect.y = initialRect.y + nextValueY;
 			touchRect.x = initialTouchRect.x + nextValueX;
 			touchRect.y = initialTouchRect.y + nextValueY;
+			pressedRect.x = rect.x - rect.width*0.05f;
+			pressedRect.y = rect.y - rect.height*0.05f;
 		}
 	}
 }
