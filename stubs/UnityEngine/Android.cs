@@ -87,7 +87,7 @@ namespace UnityEngine
 		/// The "no more ads" purchase: unpaid, unless a test's own call says otherwise.
 		public static void SetBannerRemovedForTest(bool removed) { bannerRemoved = removed; }
 
-		internal static void Reset() { bannerRemoved = false; AndroidJNI.localRefs = 0; }
+		internal static void Reset() { bannerRemoved = false; }
 
 		internal static int StaticInt(string field)
 		{
