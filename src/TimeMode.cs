@@ -14,7 +14,7 @@ public class TimeMode : MonoBehaviour
     GameObject mBall;
     float[] mRadius;
     public float mTimes;
-    bool mFistClick = false;
+    bool mFirstClick = false;
     protected bool mDisplayTimeLab = false;
     protected bool mFreezeTime = false;
     private int mLastBase = 0;
@@ -25,7 +25,7 @@ public class TimeMode : MonoBehaviour
     ZaltevikGUILabel mBonusLabelVanish;
     ZaltevikGUIPanel mLapsPanel;
     ZaltevikGUILabel[] mLapsLabel;
-    bool mFistUpdate = true;
+    bool mFirstUpdate = true;
 
     bool perfectLap;
     public ZaltevikGUIPanel getLapsPanel()
@@ -111,12 +111,12 @@ public class TimeMode : MonoBehaviour
             mLastBase = 0;
             mNewCurrentBase = 0;
             float mSens = 0f;
-            if (mFistClick)
+            if (mFirstClick)
             {
                 mTimeLeft += Time.deltaTime;
                 mTimeCurrentLap[mCurrentLap] += Time.deltaTime;
                 mLapsLabel[mCurrentLap].setText("Lap " + (mCurrentLap + 1) + " : " + string.Format("{0:00.00}", mTimeCurrentLap[mCurrentLap]));
-                mFistUpdate = false;
+                mFirstUpdate = false;
                 mNewCurrentBase = 1;
                 mLastBase = 0;
             }
@@ -124,7 +124,7 @@ public class TimeMode : MonoBehaviour
 
             if (mCurrentBase == 0)
             {
-                if (!mFistUpdate)
+                if (!mFirstUpdate)
                 {
                     mNewCurrentBase = 0;
                     mLastBase = mBases.Length - 1;
@@ -151,7 +151,7 @@ public class TimeMode : MonoBehaviour
 
         if (GetComponent<GameManager>().detectTouch())
         {
-            mFistClick = true;
+            mFirstClick = true;
             distance = Vector2.Distance(mBall.transform.position, mBases[mCurrentBase].transform.position);
             if (distance < mRadius[mCurrentBase])
             {

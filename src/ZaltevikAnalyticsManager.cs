@@ -33,7 +33,7 @@ public class ZaltevikAnalyticsManager : MonoBehaviour {
 	}
 
 	// Check and send the "Win world  x with all stars" event
-	public void sendWorlAllStarUnique(int _world) {
+	public void sendWorldAllStarUnique(int _world) {
 		if(PlayerPrefs.GetInt("WORLD" + _world + "_ALL_STAR_UNIQUE", 0) == 0 &&
 		   PlayerPrefs.GetInt("WORLD" + _world + "_NB_STAR", 0) == ZaltevikGameManager.NB_LEVEL_PER_WORLD * 3) {
 			instance.TrackEvent ("CrazyShuttle", "WAllStar", "W" + _world, 0);

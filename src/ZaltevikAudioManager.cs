@@ -54,7 +54,7 @@ public class ZaltevikAudioManager : MonoBehaviour {
 	private bool musicEnabled = true;
 	#endregion
 
-	#region Main Aduio Functions
+	#region Main Audio Functions
 	public void Start() {
 		DontDestroyOnLoad(transform.gameObject);
 		if(sounds != null) {

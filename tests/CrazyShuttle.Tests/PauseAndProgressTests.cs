@@ -332,11 +332,11 @@ public class PauseAndProgressTests
 		Game.Level(1, 1);
 		ZaltevikAnalyticsManager analytics = ZaltevikAnalyticsManager.instance;
 		PlayerPrefs.SetInt("WORLD1_NB_STAR", 44);
-		analytics.sendWorlAllStarUnique(1);
+		analytics.sendWorldAllStarUnique(1);
 		Assert.False(Game.Logged("WAllStar"));
 		PlayerPrefs.SetInt("WORLD1_NB_STAR", 45);
-		analytics.sendWorlAllStarUnique(1);
-		analytics.sendWorlAllStarUnique(1);
+		analytics.sendWorldAllStarUnique(1);
+		analytics.sendWorldAllStarUnique(1);
 		Assert.Equal(1, Game.CountLogged("android: trackEvent(\"CrazyShuttle\", \"WAllStar\", \"W1\", 0)"));
 	}
 }

@@ -10,7 +10,7 @@ public class ComboMode : MonoBehaviour
 	GameObject[] mBases;
 	GameObject mBall;
 	float[] mRadius;
-	bool mFistClick = false;
+	bool mFirstClick = false;
 
 	void Start()
 	{
@@ -27,14 +27,14 @@ public class ComboMode : MonoBehaviour
 			return;
 		}
 
-		if (mFistClick)
+		if (mFirstClick)
 		{
 			mTimeLeft += Time.deltaTime;
 		}
 
 		if (GetComponent<GameManager>().detectTouch())
 		{
-			mFistClick = true;
+			mFirstClick = true;
 			float distance = Vector2.Distance(mBall.transform.position, mBases[mCurrentBase].transform.position);
 			if (distance < mRadius[mCurrentBase])
 			{

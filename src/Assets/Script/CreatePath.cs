@@ -104,7 +104,7 @@ public class CreatePath : MonoBehaviour
 				path.transform.position = new Vector3((v1 + 0.5f * fromTo).x,
 				                                      (v1 + 0.5f * fromTo).y,
 				                                      0.4f);
-				StartCoroutine(Awakee(0.2f));
+				StartCoroutine(GoToNextBaseAfter(0.2f));
 				
 				
 				
@@ -208,7 +208,7 @@ public class CreatePath : MonoBehaviour
 		}
 	}
 
-	IEnumerator Awakee(float time)
+	IEnumerator GoToNextBaseAfter(float time)
 	{
 		yield return new WaitForSeconds(time);
 		++i;

@@ -351,12 +351,12 @@ public class ZaltevikGameGUIManager : MonoBehaviour {
 
 
 
-			ZaltevikGUIImageButton vNavButtonHoml = new ZaltevikGUIImageButton (true, this.mPanelPopupFail, this.homeLostPosition == Vector2.zero ? (this.homePosition == Vector2.zero ? new Vector2(0.65f, 0.61f) : this.homePosition) : this.homeLostPosition, this.homeSize == 0 ? 0.12f : this.homeSize, this.texturePopupButtonHome, this.texturePopupButtonHomePressed, new ZaltevikGUIImageButton.buttonPressedCB (onHomeButtonPressed));
-			ZaltevikGUIImageButton vNavButtonRepay = new ZaltevikGUIImageButton (true, this.mPanelPopupFail, this.replayLostPosition == Vector2.zero ? (this.replayPosition == Vector2.zero ? new Vector2(0.6f, 0.8f) : this.replayPosition) : this.replayLostPosition, this.replaySize == 0 ? 0.12f : this.replaySize, this.texturePopupButtonReplay, this.texturePopupButtonReplayPressed, new ZaltevikGUIImageButton.buttonPressedCB (onReplayButtonPressed));
+			ZaltevikGUIImageButton vNavButtonHome = new ZaltevikGUIImageButton (true, this.mPanelPopupFail, this.homeLostPosition == Vector2.zero ? (this.homePosition == Vector2.zero ? new Vector2(0.65f, 0.61f) : this.homePosition) : this.homeLostPosition, this.homeSize == 0 ? 0.12f : this.homeSize, this.texturePopupButtonHome, this.texturePopupButtonHomePressed, new ZaltevikGUIImageButton.buttonPressedCB (onHomeButtonPressed));
+			ZaltevikGUIImageButton vNavButtonReplay = new ZaltevikGUIImageButton (true, this.mPanelPopupFail, this.replayLostPosition == Vector2.zero ? (this.replayPosition == Vector2.zero ? new Vector2(0.6f, 0.8f) : this.replayPosition) : this.replayLostPosition, this.replaySize == 0 ? 0.12f : this.replaySize, this.texturePopupButtonReplay, this.texturePopupButtonReplayPressed, new ZaltevikGUIImageButton.buttonPressedCB (onReplayButtonPressed));
 			new ZaltevikGUIImageButton (true, this.mPanelPopupFail, this.facebookPosition == Vector2.zero ? new Vector2(0.12f, 0.6f) : this.facebookPosition, this.facebookSize == 0 ? 0.1f : this.facebookSize, this.textureSocialButtonFacebook, this.textureSocialButtonFacebookPressed, new ZaltevikGUIImageButton.buttonPressedCB (onFacebookButtonPressed));
 			new ZaltevikGUIImageButton (true, this.mPanelPopupFail, this.twitterPosition == Vector2.zero ? new Vector2(0.12f, 0.75f) : this.twitterPosition, this.twitterSize == 0 ? 0.1f : this.twitterSize, this.textureSocialButtonTwitter, this.textureSocialButtonTwitterPressed, new ZaltevikGUIImageButton.buttonPressedCB (onTwitterButtonPressed));
-			vNavButtonRepay.setTouchableRect(0f,0.02f,1f,0.96f);
-			vNavButtonHoml.setTouchableRect(0f,0.02f,1f,0.96f);
+			vNavButtonReplay.setTouchableRect(0f,0.02f,1f,0.96f);
+			vNavButtonHome.setTouchableRect(0f,0.02f,1f,0.96f);
 		}
 		this.mPanelPopupFail.setOutside(ZaltevikGUIWidget.DIRECTION.TOP);
 
@@ -373,12 +373,12 @@ public class ZaltevikGameGUIManager : MonoBehaviour {
 			new ZaltevikGUISprite (true, this.mPanelPopupCongratulation, this.positionPopupSpriteCongratulation == Vector2.zero ? new Vector2 (0.17f, 0f) : this.positionPopupSpriteCongratulation, this.spritePopupSize == 0 ? 0.67f : this.spritePopupSize, this.texturePopupSpriteCongratulation);
 			
 			ZaltevikGUIImageButton vNavButtonNext = new ZaltevikGUIImageButton (true, this.mPanelPopupCongratulation, this.nextPosition == Vector2.zero ? new Vector2(0.69f, 0.44f) : this.nextPosition, this.nextSize == 0 ? 0.12f : this.nextSize, this.texturePopupButtonNext, this.texturePopupButtonNextPressed, new ZaltevikGUIImageButton.buttonPressedCB (onPopupNextButtonPressed));
-			ZaltevikGUIImageButton vNavButtonRepaw = new ZaltevikGUIImageButton (true, this.mPanelPopupCongratulation, this.replayPosition == Vector2.zero ? new Vector2(0.65f, 0.62f) : this.replayPosition, this.replaySize == 0 ? 0.12f : this.replaySize, this.texturePopupButtonReplay, this.texturePopupButtonReplayPressed, new ZaltevikGUIImageButton.buttonPressedCB (onReplayButtonPressed));
+			ZaltevikGUIImageButton vNavButtonReplay = new ZaltevikGUIImageButton (true, this.mPanelPopupCongratulation, this.replayPosition == Vector2.zero ? new Vector2(0.65f, 0.62f) : this.replayPosition, this.replaySize == 0 ? 0.12f : this.replaySize, this.texturePopupButtonReplay, this.texturePopupButtonReplayPressed, new ZaltevikGUIImageButton.buttonPressedCB (onReplayButtonPressed));
 			ZaltevikGUIImageButton vNavButtonHome = new ZaltevikGUIImageButton (true, this.mPanelPopupCongratulation, this.homePosition == Vector2.zero ? new Vector2(0.6f, 0.8f) : this.homePosition, this.homeSize == 0 ? 0.12f : this.homeSize, this.texturePopupButtonHome, this.texturePopupButtonHomePressed, new ZaltevikGUIImageButton.buttonPressedCB (onHomeButtonPressed));
 			new ZaltevikGUIImageButton (true, this.mPanelPopupCongratulation, this.facebookPosition == Vector2.zero ? new Vector2(0.12f, 0.6f) : this.facebookPosition, this.facebookSize == 0 ? 0.1f : this.facebookSize, this.textureSocialButtonFacebook, this.textureSocialButtonFacebookPressed, new ZaltevikGUIImageButton.buttonPressedCB (onFacebookButtonPressed));
 			new ZaltevikGUIImageButton (true, this.mPanelPopupCongratulation, this.twitterPosition == Vector2.zero ? new Vector2(0.12f, 0.75f) : this.twitterPosition, this.twitterSize == 0 ? 0.1f : this.twitterSize, this.textureSocialButtonTwitter, this.textureSocialButtonTwitterPressed, new ZaltevikGUIImageButton.buttonPressedCB (onTwitterButtonPressed));
 			vNavButtonNext.setTouchableRect(0f,0.02f,1f,0.96f);
-			vNavButtonRepaw.setTouchableRect(0f,0.02f,1f,0.96f);
+			vNavButtonReplay.setTouchableRect(0f,0.02f,1f,0.96f);
 			vNavButtonHome.setTouchableRect(0f,0.02f,1f,0.96f);
 
 			// Panel stars of Popup Congratulation

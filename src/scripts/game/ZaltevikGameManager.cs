@@ -163,7 +163,7 @@ public class ZaltevikGameManager : MonoBehaviour
 					ZaltevikAccountDataManager.instance.updateMaxWorldAfterWorldWon( CURRENT_WORLD, CURRENT_LEVEL );
 					ZaltevikAccountDataManager.instance.updateMaxWorldFromGameNbStar();
 					
-					ZaltevikAnalyticsManager.instance.sendWorlAllStarUnique( CURRENT_WORLD );
+					ZaltevikAnalyticsManager.instance.sendWorldAllStarUnique( CURRENT_WORLD );
 				}
 				
 				ZaltevikConstants.MESSAGE_LOST = "Damn! I've lost at World " + CURRENT_WORLD + " Level " + CURRENT_LEVEL;

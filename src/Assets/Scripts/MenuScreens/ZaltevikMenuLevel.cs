@@ -143,12 +143,12 @@ public class ZaltevikMenuLevel : ZaltevikGUIMenuScreen
         ZaltevikGUIImageButton buttonLevel = new ZaltevikGUIImageButton(false, panelFils[i], Vector2.zero, 1f, textureButtonLevel, textureButtonLevelPressed, new ZaltevikGUIImageButton.buttonPressedCB(preOnLevelPressed), (object)i);
         buttonLevel.setTouchableRect(0.1f, 0.05f, 0.8f, 0.9f);
 
-        ZaltevikGUISprite attestDisabled = new ZaltevikGUISprite(false, panelFils[i], Vector2.zero, 1f, textureButtonLevelDisabled);
+        ZaltevikGUISprite buttonLevelDisabled = new ZaltevikGUISprite(false, panelFils[i], Vector2.zero, 1f, textureButtonLevelDisabled);
         levelStars[i][0] = new ZaltevikGUISprite(false, panelFils[i], new Vector2(0.24f, 0.66f), 0.3f, textureLevelStarDisabled);
         levelStars[i][2] = new ZaltevikGUISprite(false, panelFils[i], new Vector2(0.45f, 0.66f), 0.3f, textureLevelStarDisabled);
         levelStars[i][1] = new ZaltevikGUISprite(false, panelFils[i], new Vector2(0.345f, 0.72f), 0.3f, textureLevelStarDisabled);
 
-        attestDisabled.setVisible(true);
+        buttonLevelDisabled.setVisible(true);
         buttonLevel.setVisible(false);
         levelStars[i][0].setVisible(false);
         levelStars[i][1].setVisible(false);
@@ -230,7 +230,7 @@ public class ZaltevikMenuLevel : ZaltevikGUIMenuScreen
 
     mLabelWorld.setText("World " + ZaltevikGameManager.CURRENT_WORLD);
     
-    ZaltevikAnalyticsManager.instance.sendWorlAllStarUnique(ZaltevikGameManager.CURRENT_WORLD);
+    ZaltevikAnalyticsManager.instance.sendWorldAllStarUnique(ZaltevikGameManager.CURRENT_WORLD);
   }
   
 

@@ -134,7 +134,7 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
         {
           ZaltevikGUIImageButton buttonWorld = new ZaltevikGUIImageButton(false, mPanel, levelRect[i], textureButtonWorld, textureButtonWorldPressed, new ZaltevikGUIImageButton.buttonPressedCB(preOnWorldPressed), (object)i);
           buttonWorld.setTouchableRect(0.14f, 0.32f, 0.73f, 0.37f);
-          ZaltevikGUISprite attestDisabled = new ZaltevikGUISprite(false, mPanel, levelRect[i], textureButtonWorldDisabled);
+          ZaltevikGUISprite buttonWorldDisabled = new ZaltevikGUISprite(false, mPanel, levelRect[i], textureButtonWorldDisabled);
 
           Rect starRect = new Rect(buttonWorld.rect.x + (buttonWorld.rect.width * 0.24f), buttonWorld.rect.y + (buttonWorld.rect.height * 0.5f), buttonWorld.rect.width * 0.5f, buttonWorld.rect.height * 0.15f);
           new ZaltevikGUISprite(false, mPanel, starRect, textureLevelStar);
@@ -151,12 +151,12 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
           if (i <= worldMax)
           {
             buttonWorld.setVisible(true);
-            attestDisabled.setVisible(false);
+            buttonWorldDisabled.setVisible(false);
           }
           else
           {
             buttonWorld.setVisible(false);
-            attestDisabled.setVisible(true);
+            buttonWorldDisabled.setVisible(true);
           }
         }
       }
