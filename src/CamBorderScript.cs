@@ -24,7 +24,7 @@ public class CamBorderScript : MonoBehaviour{
 		}
 		
 		if(rightBorder != null){
-			rightBorder.transform.position = new Vector3((camRight - sign*rightBorder.GetComponent<BoxCollider>().size.x * 1 / factor), rightBorder.transform.position.y, rightBorder.transform.position.z);
+			rightBorder.transform.position = new Vector3((camRight - sign*rightBorder.GetComponent<BoxCollider>().size.x / factor), rightBorder.transform.position.y, rightBorder.transform.position.z);
 		}
 		
 		if(bottomBorder != null){

@@ -115,7 +115,7 @@ public class ZaltevikAccountDataManager : MonoBehaviour {
 					if(json.GetField("world1") != null) {
 						string[] world1 = json.GetField("world1").str.Split(',');
 						for(int i=0; i<world1.Length; i++) {
-							updateData(1, i+1, Mathf.RoundToInt(System.Convert.ToInt16(world1[i])));
+							updateData(1, i+1, System.Convert.ToInt16(world1[i]));
 						}
 
 						PlayerPrefs.SetInt("WORLD1MAX_LEVEL", getMaxLevelFromWorld(1, world1));
@@ -124,7 +124,7 @@ public class ZaltevikAccountDataManager : MonoBehaviour {
 					if(json.GetField("world2") != null) {
 						string[] world2 = json.GetField("world2").str.Split(',');
 						for(int i=0; i<world2.Length; i++) {
-							updateData(2, i+1, Mathf.RoundToInt(System.Convert.ToInt16(world2[i])));
+							updateData(2, i+1, System.Convert.ToInt16(world2[i]));
 						}
 
 						PlayerPrefs.SetInt("WORLD2MAX_LEVEL", getMaxLevelFromWorld(2, world2));
@@ -133,7 +133,7 @@ public class ZaltevikAccountDataManager : MonoBehaviour {
 					if(json.GetField("world3") != null) {
 						string[] world3 = json.GetField("world3").str.Split(',');
 						for(int i=0; i<world3.Length; i++) {
-							updateData(3, i+1, Mathf.RoundToInt(System.Convert.ToInt16(world3[i])));
+							updateData(3, i+1, System.Convert.ToInt16(world3[i]));
 						}
 
 						PlayerPrefs.SetInt("WORLD3MAX_LEVEL", getMaxLevelFromWorld(3, world3));
@@ -142,7 +142,7 @@ public class ZaltevikAccountDataManager : MonoBehaviour {
 					if(json.GetField("world4") != null) {
 						string[] world4 = json.GetField("world4").str.Split(',');
 						for(int i=0; i<world4.Length; i++) {
-							updateData(4, i+1, Mathf.RoundToInt(System.Convert.ToInt16(world4[i])));
+							updateData(4, i+1, System.Convert.ToInt16(world4[i]));
 						}
 
 						PlayerPrefs.SetInt("WORLD4MAX_LEVEL", getMaxLevelFromWorld(4, world4));	

@@ -41,8 +41,8 @@ public class GameManager : ZaltevikGameManager
 			mRadius[i] = 1.2f * (mBases[i].transform.localScale.x * valAleatoire[i] / 100) / 4.5f;
 		}
 		
-		GetComponent<TimeMode>().enabled = ZaltevikGameManager.CURRENT_WORLD == 1 ? true : false;
-		GetComponent<ComboMode>().enabled = ZaltevikGameManager.CURRENT_WORLD == 2 ? true : false;
+		GetComponent<TimeMode>().enabled = ZaltevikGameManager.CURRENT_WORLD == 1;
+		GetComponent<ComboMode>().enabled = ZaltevikGameManager.CURRENT_WORLD == 2;
 		int nbPa = 5;
 		if (GetComponent<TimeMode>().enabled)
 		{

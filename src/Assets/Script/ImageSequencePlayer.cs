@@ -75,7 +75,7 @@ public class ImageSequencePlayer : MonoBehaviour
 	{
 		if (images.Length > 0)
 		{
-			lapTime = animationDuration / (float)images.Length;
+			lapTime = animationDuration / images.Length;
 		}
 
 		isLoopFinished = false;

@@ -76,9 +76,7 @@ public class ZaltevikSocialManager : MonoBehaviour
 
     public string getLinkToShare()
     {
-        string link = ZaltevikConstants.URL_LINK_STORE;
-        link = link + "a";
-        return link;
+        return ZaltevikConstants.URL_LINK_STORE + "a";
     }
 	
 	private string getLostMessage()
@@ -91,9 +89,7 @@ public class ZaltevikSocialManager : MonoBehaviour
 	}
 	
     public string getShareMessage(){
-        string store = string.Empty;
-        store = " on the Android Market!";
-        return "You should try CrazyShuttle" + store;
+        return "You should try CrazyShuttle on the Android Market!";
     }
 	
 	public enum SOCIAL_NETWORK{

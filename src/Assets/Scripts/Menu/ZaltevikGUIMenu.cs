@@ -197,7 +197,6 @@ public class ZaltevikGUIMenu : MonoBehaviour
 			if(screen.getScreenOpacity() > 0)
 			{
 				Color guiColor = GUI.color;
-				guiColor = GUI.color;
 				guiColor.a = screen.getScreenOpacity(); 
 				GUI.color = guiColor;
 				

@@ -74,7 +74,7 @@ public class ZaltevikMenuLevel : ZaltevikGUIMenuScreen
   protected virtual void setTextureButtonLevel(string _normal, string _locked, string _pressed)
   {
     textureButtonLevel = ZaltevikTextureManager.GetTexture(_normal);
-    textureButtonLevelDisabled = ZaltevikTextureManager.GetTexture(_locked);;
+    textureButtonLevelDisabled = ZaltevikTextureManager.GetTexture(_locked);
     textureButtonLevelPressed = ZaltevikTextureManager.GetTexture(_pressed);
   }
   
@@ -140,7 +140,7 @@ public class ZaltevikMenuLevel : ZaltevikGUIMenuScreen
         panelFils [i] = new ZaltevikGUIPanel (false, mPanel, levelRects [i], false);
         levelStars [i] = new ZaltevikGUISprite[3];
 
-        ZaltevikGUIImageButton buttonLevel = new ZaltevikGUIImageButton(false, panelFils[i], Vector2.zero, 1f, textureButtonLevel, textureButtonLevelPressed, new ZaltevikGUIImageButton.buttonPressedCB(preOnLevelPressed), (object)i);
+        ZaltevikGUIImageButton buttonLevel = new ZaltevikGUIImageButton(false, panelFils[i], Vector2.zero, 1f, textureButtonLevel, textureButtonLevelPressed, new ZaltevikGUIImageButton.buttonPressedCB(preOnLevelPressed), i);
         buttonLevel.setTouchableRect(0.1f, 0.05f, 0.8f, 0.9f);
 
         ZaltevikGUISprite buttonLevelDisabled = new ZaltevikGUISprite(false, panelFils[i], Vector2.zero, 1f, textureButtonLevelDisabled);

@@ -57,9 +57,9 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
   protected virtual void setTextureButtonWorld(string _normal, string _locked, string _pressed, string _comingSoon)
   {
     textureButtonWorld = ZaltevikTextureManager.GetTexture(_normal);
-    textureButtonWorldDisabled = ZaltevikTextureManager.GetTexture(_locked);;
-    textureButtonWorldPressed = ZaltevikTextureManager.GetTexture(_pressed);;
-    textureButtonWorldComingSoon = ZaltevikTextureManager.GetTexture(_comingSoon);;
+    textureButtonWorldDisabled = ZaltevikTextureManager.GetTexture(_locked);
+    textureButtonWorldPressed = ZaltevikTextureManager.GetTexture(_pressed);
+    textureButtonWorldComingSoon = ZaltevikTextureManager.GetTexture(_comingSoon);
   }
   
   protected virtual void setTextureLevelStar(string _normal)
@@ -132,7 +132,7 @@ public class ZaltevikMenuWorld : ZaltevikGUIMenuScreen
         }
         else
         {
-          ZaltevikGUIImageButton buttonWorld = new ZaltevikGUIImageButton(false, mPanel, levelRect[i], textureButtonWorld, textureButtonWorldPressed, new ZaltevikGUIImageButton.buttonPressedCB(preOnWorldPressed), (object)i);
+          ZaltevikGUIImageButton buttonWorld = new ZaltevikGUIImageButton(false, mPanel, levelRect[i], textureButtonWorld, textureButtonWorldPressed, new ZaltevikGUIImageButton.buttonPressedCB(preOnWorldPressed), i);
           buttonWorld.setTouchableRect(0.14f, 0.32f, 0.73f, 0.37f);
           ZaltevikGUISprite buttonWorldDisabled = new ZaltevikGUISprite(false, mPanel, levelRect[i], textureButtonWorldDisabled);
 

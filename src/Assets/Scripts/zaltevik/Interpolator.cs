@@ -107,7 +107,7 @@ namespace zaltevik
 
         public float getStep()
         {
-            return (float)step;
+            return step;
         }
     }
 }

@@ -363,11 +363,7 @@ namespace zaltevik
 				return "DebugAppUDID";
 			}
 
-			string result = string.Empty;
-
-			result = AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetDeviceUDID, new jvalue[0]);
-
-			return result;
+			return AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetDeviceUDID, new jvalue[0]);
 		}
 
 		public string getDeviceModel() {
@@ -378,9 +374,7 @@ namespace zaltevik
 				return "DebugAppDeviceModel";
 			}
 
-			string result = string.Empty;
-			result = AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetDeviceModelID, new jvalue[0]);
-			return result;
+			return AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetDeviceModelID, new jvalue[0]);
 		}
 
 		public string getLanguage()
@@ -391,11 +385,7 @@ namespace zaltevik
 				return "DebugAppLanguage";
 			}
 
-			string result = string.Empty;
-			
-			result = AndroidJNI.CallStringMethod (mCalnelixUnityPlayerActivityInstance, mGetLanguageID, new jvalue[0]);
-
-			return result;
+			return AndroidJNI.CallStringMethod (mCalnelixUnityPlayerActivityInstance, mGetLanguageID, new jvalue[0]);
 		}
 
 		public string getCountry()
@@ -407,11 +397,7 @@ namespace zaltevik
 				return "DebugAppCountry";
 			}
 
-			string result = string.Empty;
-			
-			result = AndroidJNI.CallStringMethod (mCalnelixUnityPlayerActivityInstance, mGetCountryID, new jvalue[0]);
-
-			return result;
+			return AndroidJNI.CallStringMethod (mCalnelixUnityPlayerActivityInstance, mGetCountryID, new jvalue[0]);
 		}
 
 		public bool isAccountCreated()
@@ -423,11 +409,7 @@ namespace zaltevik
 				return true;
 			}
 
-			bool result = false;
-
-			result = AndroidJNI.CallBooleanMethod(mCalnelixUnityPlayerActivityInstance, mIsAccountCreatedMethodID, new jvalue[0]);
-
-			return result;
+			return AndroidJNI.CallBooleanMethod(mCalnelixUnityPlayerActivityInstance, mIsAccountCreatedMethodID, new jvalue[0]);
 		}
 
 		public void launchZaltevikReferenceList() {
@@ -464,10 +446,7 @@ namespace zaltevik
 				return "DebugAppPackageName";
 			}
 
-			string result = string.Empty;
-			result = AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetPackageNameID, new jvalue[0]);
-
-			return result;
+			return AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetPackageNameID, new jvalue[0]);
 		}
 
 		public string getVersionName() {
@@ -479,11 +458,7 @@ namespace zaltevik
 				return "DebugAppVersionName";
 			}
 
-			string result = string.Empty;
-			
-			result = AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetVersionNameID, new jvalue[0]);
-
-			return result;
+			return AndroidJNI.CallStringMethod(mCalnelixUnityPlayerActivityInstance, mGetVersionNameID, new jvalue[0]);
 		}
 
 		public string getVersionCode() {
@@ -495,11 +470,7 @@ namespace zaltevik
 				return "DebugAppVersionCode";
 			}
 
-			string result = string.Empty;
-
-			result = AndroidJNI.CallIntMethod(mCalnelixUnityPlayerActivityInstance, mGetVersionCodeID, new jvalue[0]).ToString ();
-
-			return result;
+			return AndroidJNI.CallIntMethod(mCalnelixUnityPlayerActivityInstance, mGetVersionCodeID, new jvalue[0]).ToString ();
 		}
 
 		public string getInstallerPackageName() {
@@ -524,10 +495,7 @@ namespace zaltevik
 				return true;
 			}
 
-			bool result = false;
-			result = AndroidJNI.CallBooleanMethod(mCalnelixUnityPlayerActivityInstance, mIsNetworkReachableID, new jvalue[0]);
-			
-			return result;
+			return AndroidJNI.CallBooleanMethod(mCalnelixUnityPlayerActivityInstance, mIsNetworkReachableID, new jvalue[0]);
 		}
 
 		public void launchRatePopup() {

@@ -127,7 +127,7 @@ namespace zaltevik
 		}
 		
 		private void simulateButtonClick(Vector2 position){
-			this.isPressed = this.isTouchInRect(position)?true:false;
+			this.isPressed = this.isTouchInRect(position);
 			this.simulateButtonMove(position);
 		}
 		

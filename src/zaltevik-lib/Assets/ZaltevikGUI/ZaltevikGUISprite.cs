@@ -43,7 +43,7 @@ namespace zaltevik{
 			
 			this.defineDimensions(_useVirtualScreen,  _panel);
 			
-			float ratio = (float)_texture.width/(float)_texture.height;
+			float ratio = (float)_texture.width/_texture.height;
 			
 			Vector2 dim = Vector2.zero;
 			dim.x = _width * this.width;
