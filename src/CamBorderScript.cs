@@ -14,7 +14,7 @@ public class CamBorderScript : MonoBehaviour{
 		int sign = -1;
 		if(transform.position.z > 0) sign = 1;
 
-		float camLeft 	= Camera.main.ViewportToWorldPoint(new Vector3(0, 0, Camera.main.transform.position.y)).x;
+		float camLeft 	= Camera.main.ViewportToWorldPoint(new Vector3(0, 0, Camera.main.transform.position.y*factor)).x;
 		float camRight 	= Camera.main.ViewportToWorldPoint(new Vector3(1, 0, Camera.main.transform.position.y*factor)).x;
 		float camBottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, Camera.main.transform.position.y*factor)).y;
 		float camTop 		= Camera.main.ViewportToWorldPoint(new Vector3(0, 1, Camera.main.transform.position.y*factor)).y;

@@ -153,6 +153,7 @@ public class ZaltevikAccountDataManager : MonoBehaviour {
 					yield return new WaitForSeconds(1);
 
 					if(dataUpdated) {
+						dataUpdated = false;
 						worldSelection.updateWorldSelectionScreen();
 
 						if(levelSelection == ZaltevikGUIMenu.instance.getCurrentScreen()) {

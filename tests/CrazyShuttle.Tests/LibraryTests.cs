@@ -243,6 +243,14 @@ public class LibraryTests
 		Assert.Equal(new[] { "help_sequence_01", "help_sequence_02" }, frames.Distinct().OrderBy(n => n));
 		// a new frame every 0.08 s of real time: 5 frames at 60 a second
 		Assert.InRange(Enumerable.Range(1, 59).Count(i => frames[i] != frames[i - 1]), 11, 12);
+		// a shorter array set on the second frame starts again at its first
+		while (Player.Draws().Single().name != "help_sequence_02")
+		{
+			Player.RunFrames(1);
+		}
+		sequence.setTextureArray(new[] { sequence.getTextureArray()[0] });
+		Player.RunFrames(1);
+		Assert.Equal("help_sequence_01", Player.Draws().Single().name);
 	}
 
 	[Fact]

@@ -71,6 +71,7 @@ namespace zaltevik{
 			
 		public void setTextureArray(Texture2D[] _textures){
 			this.textures = _textures;
+			this.cpt = 0;
 		}
 		
 		public void setLapsTime(float _lapsTime){
